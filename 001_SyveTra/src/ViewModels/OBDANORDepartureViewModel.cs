@@ -1,4 +1,3 @@
-using Com.Mentz.Common.Company;
 using Com.Mentz.Common.Efa.Basic;
 using Com.Mentz.Common.I18n;
 using Com.Mentz.Common.ViewModels;

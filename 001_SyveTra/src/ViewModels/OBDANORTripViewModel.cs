@@ -1,8 +1,6 @@
-using Com.Mentz.Common.Company;
 using Com.Mentz.Common.Efa.Basic;
 using Com.Mentz.Common.I18n;
 using Com.Mentz.Common.Util;
-using Com.Mentz.Common.ExternalTicket;
 using Com.Mentz.Common.ViewModels;
 using Xamarin.Forms;
 

@@ -5,7 +5,6 @@ using Com.Mentz.Common.Extensions;
 using Com.Mentz.Common.I18n;
 using Com.Mentz.Common.Views;
 using Xamarin.Forms;
-using Mentz.Common.Efa.Ticketing;
 using Com.Mentz.Common.Util;
 using Mentz.Companion.Efa.Views.Result;
 using Mentz.Companion.Efa.Views.Tickets;
