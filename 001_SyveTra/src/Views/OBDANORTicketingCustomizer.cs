@@ -19,15 +19,14 @@ namespace SyveTra.Views
     public class OBDANORTicketingCustomizer : TicketingCustomizer
     {
         private OBDANORExternalTicketManager _ticketManager;
-        private Trip _trip;
         private Command _shoppingCartClickedCommand;
         public ICommand TicketClickCommand
         {
             get
             {
                 // The command is created once and reused, so every view built by this customizer
-                // shares the same command instance.
-                if (_shoppingCartClickedCommand == null) _shoppingCartClickedCommand = new Command(() => { HandleTicketShopClick(); });
+                // shares the same command instance; each view hands it its own trip as parameter.
+                if (_shoppingCartClickedCommand == null) _shoppingCartClickedCommand = new Command<Trip>(trip => { HandleTicketShopClick(trip); });
                 return _shoppingCartClickedCommand;
             }
         }
@@ -40,9 +39,6 @@ namespace SyveTra.Views
                 return null;
             }
 
-            // Only the most recently passed trip is kept, and the click handler reads it later;
-            // building a view for another trip changes which stops get sent.
-            _trip = trip;
             var stackLayout = new StackLayout()
             {
                 Orientation = StackOrientation.Vertical,
@@ -70,6 +66,7 @@ namespace SyveTra.Views
             // The ticketButtonClickedCommand argument is ignored here, and taps always run this
             // class's own handler.
             tapGestureRecognizer.Command = TicketClickCommand;
+            tapGestureRecognizer.CommandParameter = trip;
             stackLayout.GestureRecognizers.Add(tapGestureRecognizer);
             stackLayout.SetAutomationProperties("TicketInfo.View", I18n.Get("Accessibility_PurchaseTicket"));
 
@@ -77,8 +74,7 @@ namespace SyveTra.Views
         }
 
         /// <summary>
-        /// Unlike the overview, this ignores the ticket view config flag and does not set the
-        /// stored trip, so tapping it uses whatever trip the last overview call stored.
+        /// Unlike the overview, this ignores the ticket view config flag.
         /// </summary>
         public override Layout<View> GetTicketInfoForTripDetailOverview(Trip trip, ICommand ticketButtonClickedCommand)
         {
@@ -136,13 +132,14 @@ namespace SyveTra.Views
 
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Command = TicketClickCommand;
+            tapGestureRecognizer.CommandParameter = trip;
             grid.GestureRecognizers.Add(tapGestureRecognizer);
             grid.SetAutomationProperties("TicketInfo.View", I18n.Get("Accessibility_PurchaseTicket"));
 
             return grid;
         }
 
-        private void HandleTicketShopClick()
+        private void HandleTicketShopClick(Trip trip)
         {
             // With no platform implementation registered, the tap does nothing and no prompt is
             // shown.
@@ -166,14 +163,14 @@ namespace SyveTra.Views
                         {
                             // Add throws if the key already exists, but each click makes a new
                             // dictionary so every key is added once.
-                            parameter.Add("departureDidokNumber", _ticketManager.GetDidokOrEfaId(_trip.FirstPublicTransportStop.Id));
-                            parameter.Add("destinationDidokNumber", _ticketManager.GetDidokOrEfaId(_trip.LastDestinationStop.Id));
+                            parameter.Add("departureDidokNumber", _ticketManager.GetDidokOrEfaId(trip.FirstPublicTransportStop.Id));
+                            parameter.Add("destinationDidokNumber", _ticketManager.GetDidokOrEfaId(trip.LastDestinationStop.Id));
                             openExternelApp.Launch(_ticketManager.IntentAction,_ticketManager.PackageName,parameter);
                         }
                         else if (Device.RuntimePlatform == "iOS")
                         {
-                            parameter.Add("departureStationID", _ticketManager.GetDidokOrEfaId(_trip.FirstPublicTransportStop.Id));
-                            parameter.Add("destinationStationID", _ticketManager.GetDidokOrEfaId(_trip.LastDestinationStop.Id));
+                            parameter.Add("departureStationID", _ticketManager.GetDidokOrEfaId(trip.FirstPublicTransportStop.Id));
+                            parameter.Add("destinationStationID", _ticketManager.GetDidokOrEfaId(trip.LastDestinationStop.Id));
                             openExternelApp.Launch(_ticketManager.AppStoreLink, _ticketManager.AppNameIOS,parameter);
 
                         }
