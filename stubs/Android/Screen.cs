@@ -38,6 +38,7 @@ namespace Xamarin.Forms.Platform.Android
 		public static void Show(Application application)
 		{
 			_application = application;
+			_application.MainPage.IsPlatformEnabled = true;
 			Print();
 		}
 
@@ -79,7 +80,6 @@ namespace Xamarin.Forms.Platform.Android
 
 		public static void Print()
 		{
-			_application.MainPage.IsPlatformEnabled = true;
 			ShownPage.IsPlatformEnabled = true;
 			Out.WriteLine("== " + ShownPage.GetType().Name);
 			foreach (var (element, depth) in VisibleElements())
