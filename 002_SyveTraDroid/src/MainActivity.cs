@@ -4,7 +4,7 @@ using Xamarin.Forms.Platform.Android;
 
 namespace SyveTra.Droid
 {
-	[Activity(Label = "SyveTra", MainLauncher = true)]
+	[Activity(MainLauncher = true)]
 	public class MainActivity : FormsAppCompatActivity
 	{
 		protected override void OnCreate(Bundle savedInstanceState)

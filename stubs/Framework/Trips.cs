@@ -64,11 +64,9 @@ namespace Com.Mentz.Companion.Efa.Views.Trips
 		protected TripEventTimeHelper(TripEvent tripEvent, TripEventVisualizer.TripEventType tripEventType)
 		{
 			TripEvent = tripEvent;
-			TripEventType = tripEventType;
 		}
 
 		public TripEvent TripEvent { get; }
-		public TripEventVisualizer.TripEventType TripEventType { get; }
 
 		public DateTime GetPlannedTimestamp() => TripEvent.PlannedTime;
 		public DateTime GetRealtimeTimestamp() => TripEvent.RealtimeTime ?? TripEvent.PlannedTime;
