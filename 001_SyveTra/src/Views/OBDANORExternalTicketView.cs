@@ -57,9 +57,7 @@ namespace SyveTra.Views
 					Text = I18n.Get("Ticket_Purchase_Hint"),
 				};
 			label.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
-			// This label reuses the Cancel button's automation id. UI tests that look up
-			// "ExternalTicketView.Button.Cancel" can match either element.
-			label.SetAutomationProperties("ExternalTicketView.Button.Cancel");
+			label.SetAutomationProperties("ExternalTicketView.Label.Hint");
 
 			dialogLayout.Children.Add(label, 0, 0);
 
