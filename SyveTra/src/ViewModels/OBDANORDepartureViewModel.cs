@@ -48,35 +48,35 @@ namespace SyveTra.ViewModels
 
 				// Each optional part replaces its placeholder with an empty string when it does
 				// not apply, so no raw "-name-" token is ever read aloud.
-				string tmp1 = "";
+				string platformPart = "";
 				if (!string.IsNullOrEmpty (PlatformText)) {
-					tmp1 = I18n.Get ("Accessibility_Template_Platform").Replace ("-platform-", PlatformText);
+					platformPart = I18n.Get ("Accessibility_Template_Platform").Replace ("-platform-", PlatformText);
 				}
-				screenReaderText = screenReaderText.Replace ("-platform-", tmp1);
+				screenReaderText = screenReaderText.Replace ("-platform-", platformPart);
 				screenReaderText = screenReaderText.Replace ("-reltime-", RelativeDepartureTime);
-				string tmp2 = "";
+				string newDatePart = "";
 				if (IsDifferentDate) {
-					tmp2 = I18n.Get ("Accessibility_Template_DateChange").Replace ("-date-", DepartureDateString);
+					newDatePart = I18n.Get ("Accessibility_Template_DateChange").Replace ("-date-", DepartureDateString);
 				}
-				screenReaderText = screenReaderText.Replace ("-newdate-", tmp2);
-				string tmp3 = "";
+				screenReaderText = screenReaderText.Replace ("-newdate-", newDatePart);
+				string depTimePart = "";
 				// The time and the cancellation notice exclude each other: a canceled departure
 				// announces the cancellation instead of a time.
 				if (!Departure.IsCanceled) {
-					tmp3 = I18n.Get ("Accessibility_Template_DepTime").Replace ("-time-", RealtimeDepartureTime);
+					depTimePart = I18n.Get ("Accessibility_Template_DepTime").Replace ("-time-", RealtimeDepartureTime);
 				}
-				screenReaderText = screenReaderText.Replace ("-deptime-", tmp3);
+				screenReaderText = screenReaderText.Replace ("-deptime-", depTimePart);
 
-				string tmp4 = "";
+				string canceledTextPart = "";
 				if (Departure.IsCanceled) {
-					tmp4 = I18n.Get ("Departure_Cancellation");
+					canceledTextPart = I18n.Get ("Departure_Cancellation");
 				}
-				screenReaderText = screenReaderText.Replace ("-canceledtext-", tmp4);
-				string tmp5 = "";
+				screenReaderText = screenReaderText.Replace ("-canceledtext-", canceledTextPart);
+				string hintTextPart = "";
 				if (IsHintLayoutVisible) {
-					tmp5 = HintText;
+					hintTextPart = HintText;
 				}
-				screenReaderText = screenReaderText.Replace ("-hinttext-", tmp5);
+				screenReaderText = screenReaderText.Replace ("-hinttext-", hintTextPart);
 				return screenReaderText;
 			}
 			// Only the two handled view types get a spoken name; any other type yields null.
