@@ -89,8 +89,8 @@ namespace SyveTra.ViewModels
 
         private void HandleTicketShopClick() {
 
-            var openExternelApp = DependencyService.Get<Com.Mentz.Common.Util.IOpenExternalApp>();
-            if (openExternelApp != null)
+            var openExternalApp = DependencyService.Get<Com.Mentz.Common.Util.IOpenExternalApp>();
+            if (openExternalApp != null)
             {
                 _ticketManager = OBDANORExternalTicketManager.CreateInstance();
                 var parameter = new System.Collections.Generic.Dictionary<string, string>();
@@ -105,12 +105,12 @@ namespace SyveTra.ViewModels
                             // Only the departure stop is sent, since a departure header has no
                             // destination.
                             parameter.Add("departureDidokNumber", _ticketManager.GetDidokOrEfaId(StopId));
-                            openExternelApp.Launch(_ticketManager.IntentAction, _ticketManager.PackageName, parameter);
+                            openExternalApp.Launch(_ticketManager.IntentAction, _ticketManager.PackageName, parameter);
                         }
                         else if (Device.RuntimePlatform == "iOS")
                         {
                             parameter.Add("departureStationID", _ticketManager.GetDidokOrEfaId(StopId));
-                            openExternelApp.Launch(_ticketManager.AppStoreLink, _ticketManager.AppNameIOS, parameter);
+                            openExternalApp.Launch(_ticketManager.AppStoreLink, _ticketManager.AppNameIOS, parameter);
                         }
 
                     }

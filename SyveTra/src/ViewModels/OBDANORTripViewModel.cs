@@ -23,14 +23,14 @@ namespace SyveTra.ViewModels
 				// The rules match the overview, plus the transport-mode exclusion. The checks stop
 				// at the first one that fails, so the stop lookups run only for trips that are not
 				// excluded.
-				if (AppConfig.Instance.TripView_ShowTicketView && !IsExlcudedFromTicket() && IsDestinationInMatchingList() && IsOriginInMatchingList()) {
+				if (AppConfig.Instance.TripView_ShowTicketView && !IsExcludedFromTicket() && IsDestinationInMatchingList() && IsOriginInMatchingList()) {
 					return true;
 				}
 				return false;
 			}
 		}
 
-		private bool IsExlcudedFromTicket() {
+		private bool IsExcludedFromTicket() {
 			if (Trip == null) {
 				return false;
 			}

@@ -143,8 +143,8 @@ namespace SyveTra.Views
         {
             // With no platform implementation registered, the tap does nothing and no prompt is
             // shown.
-            var openExternelApp = DependencyService.Get<Com.Mentz.Common.Util.IOpenExternalApp>();
-            if (openExternelApp != null)
+            var openExternalApp = DependencyService.Get<Com.Mentz.Common.Util.IOpenExternalApp>();
+            if (openExternalApp != null)
             {
                 _ticketManager = OBDANORExternalTicketManager.CreateInstance();
                 var parameter = new System.Collections.Generic.Dictionary<string, string>();
@@ -165,13 +165,13 @@ namespace SyveTra.Views
                             // dictionary so every key is added once.
                             parameter.Add("departureDidokNumber", _ticketManager.GetDidokOrEfaId(trip.FirstPublicTransportStop.Id));
                             parameter.Add("destinationDidokNumber", _ticketManager.GetDidokOrEfaId(trip.LastDestinationStop.Id));
-                            openExternelApp.Launch(_ticketManager.IntentAction,_ticketManager.PackageName,parameter);
+                            openExternalApp.Launch(_ticketManager.IntentAction,_ticketManager.PackageName,parameter);
                         }
                         else if (Device.RuntimePlatform == "iOS")
                         {
                             parameter.Add("departureStationID", _ticketManager.GetDidokOrEfaId(trip.FirstPublicTransportStop.Id));
                             parameter.Add("destinationStationID", _ticketManager.GetDidokOrEfaId(trip.LastDestinationStop.Id));
-                            openExternelApp.Launch(_ticketManager.AppStoreLink, _ticketManager.AppNameIOS,parameter);
+                            openExternalApp.Launch(_ticketManager.AppStoreLink, _ticketManager.AppNameIOS,parameter);
 
                         }
                     }
