@@ -126,7 +126,7 @@ namespace SyveTra.Views
 				Style = Application.Current.Resources["LabelMediumStyle"] as Style,
 				LineBreakMode = LineBreakMode.WordWrap,
 				TextColor = Color.Gray
-			}.SetAutomationProperties("DepartureResultPage.View.DepartureView.Grid.HintLayout.Label.Hint"); ;
+			}.SetAutomationProperties("DepartureResultPage.View.DepartureView.Grid.HintLayout.Label.Hint");
 			// Column 1 sits next to the 24-unit icon column when the icon is shown.
 			hintTextView.SetValue(Grid.ColumnProperty, 1);
 			hintTextView.SetBinding(Label.TextProperty, "HintText");
